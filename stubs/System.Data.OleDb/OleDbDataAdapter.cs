@@ -37,11 +37,12 @@ namespace System.Data.OleDb
                         rows.Add(values);
                         for (int i = 0; i < values.Length; i++)
                         {
-                            // a column whose rows are whole and fractional numbers is a Double
-                            if (types[i] == null || types[i] == "BLOB" || (values[i] != DBNull.Value && types[i] != "REAL"))
+                            // the type of the values; a column whose rows are whole and fractional numbers is a Double
+                            if (values[i] != DBNull.Value && types[i] != "REAL")
                                 types[i] = reader.GetDataTypeName(i).ToUpperInvariant();
                         }
                     }
+                    // a column of nulls only: its declared type
                     for (int i = 0; i < reader.FieldCount; i++)
                         dataTable.Columns.Add(reader.GetName(i), ClrType(types[i] ?? reader.GetDataTypeName(i).ToUpperInvariant()));
                     foreach (object[] values in rows)
