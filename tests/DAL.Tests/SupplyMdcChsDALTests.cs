@@ -31,8 +31,13 @@ namespace CalmeVik.GBMMS.DAL.Tests
             Assert.Equal(new object[] { "Angelica", 8.5f, "Gram", "Sichuan", "Herb Trading", new DateTime(2026, 3, 5) },
                 new[] { row["Name"], row["Price"], row["Unit"], row["ProductionArea"], row["SupplyFactory"], row["LoginDate"] });
 
-            Assert.Equal(1, dal.DeleteSupplyMdcChs("where ID='1'"));
+            Assert.Equal(1, dal.DeleteSupplyMdcChs("where ID=1"));
             Assert.Equal(new[] { "Angelica" }, Column(dal.GetSupplyMdcChs(""), "Name"));
+
+            // the ID is a number: 10 is above 2
+            angelica.ID = "10";
+            dal.InsertSupplyMdcChs(angelica);
+            Assert.Equal(10, dal.GetMaxID());
         }
     }
 }
